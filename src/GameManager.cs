@@ -59,6 +59,11 @@ public class GameManager : MonoBehaviour
     //allows game over to be called in other scripts
     public void GameOver()
     {
+        //the game ends only once, and not after the player has won
+        if (gameStatus == 1)
+        {
+            return;
+        }
         Debug.Log("Game Over");
         gameStatus = 1;
         playerMovement.PlayerMove();

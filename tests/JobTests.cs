@@ -262,6 +262,9 @@ public class JobTests
         for (int frames = 0; frames < 400; frames++, Engine.Frame()) (low, high) = (MathF.Min(low, At(image).y), MathF.Max(high, At(image).y));
         Assert.Equal(0.4f, low, 2);
         Assert.Equal(0.6f, high, 2);
+        // the game ends once, however many robbers reach the grass
+        Until(() => All("Enemy_Graverobber").Count(r => At(r).x > 4.2f) > 1, 30);
+        Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "Game Over");
         Play("Horizontal 0", "R", "wait 0.04");
         Assert.Contains("Score: 0 | HP: 100 | player (-2.50, -1.00) Static N | game over image hidden | restart hidden | robbers 0", log.ToString());
 
