@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour
         if (Time.time >= winTime && gameStatus == 0)
         {
             Debug.Log("Player Wins");
-            playerMovement.PlayerMove();
+            playerMovement.StopMovement();
             playerAttack.StopAttack();
             _UI_Manager.Win();
             gameStatus = 1;
@@ -66,7 +66,7 @@ public class GameManager : MonoBehaviour
         }
         Debug.Log("Game Over");
         gameStatus = 1;
-        playerMovement.PlayerMove();
+        playerMovement.StopMovement();
         StartCoroutine(_UI_Manager.GameOver());
     }
 }

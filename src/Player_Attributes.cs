@@ -53,7 +53,7 @@ public class Player_Attributes : MonoBehaviour
     public void PlayerDeath()
     {
         isDead = true;
-        playerMovement.PlayerMove();
+        playerMovement.StopMovement();
         playerAttack.StopAttack();
         playerRenderer.PlayerDeath();
         _gameManager.GameOver();

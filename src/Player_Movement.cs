@@ -43,7 +43,7 @@ public class Player_Movement : MonoBehaviour
     }
 
     //stop moving
-    public void PlayerMove()
+    public void StopMovement()
     {
         canMove = false;
     }
