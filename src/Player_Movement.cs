@@ -36,9 +36,7 @@ public class Player_Movement : MonoBehaviour
         }
         else
         {
-            Vector2 movement = Vector2.ClampMagnitude(new Vector2(0, 0), 1f) * movementSpeed;
-
-            isoRenderer.SetDirection(movement);
+            isoRenderer.SetDirection(Vector2.zero);
         }
     }
 

@@ -5,6 +5,7 @@ namespace UnityEngine
 {
     public record struct Vector2(float x, float y)
     {
+        public static Vector2 zero => default;
         public static Vector2 up => new(0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : default;
