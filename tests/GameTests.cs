@@ -6,13 +6,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, each playing the scenes that the host in example/ builds as a player would,
-// then the rules that the jobs rest on. Robbers come on random lanes, so the player reads a robber's lane and goes there.
-public class JobTests
+// One test for each thing that the player and the robbers do, each playing the scenes that the host in example/ builds as a player would,
+// then the rules that these rest on. Robbers come on random lanes, so the player reads a robber's lane and goes there.
+public class GameTests
 {
     readonly StringWriter log = new();
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(log);
         Program.Start();
